@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Web.Configuration;
-using comdevs.wfd.i2.CSharp2;
-using ChConfigI.CSharp2.SubFeature;
-using config.kon;
 using System.Xml.Serialization;
-using config.syscapi;
 using Dic = System.Collections.Generic.Dictionary<string,string>;
 using StrList = System.Collections.Generic.List<string>;
 

@@ -1,6 +1,5 @@
 using System;
 using System.CodeDom.Compiler;
-using System.Web.Configuration;
 using System.Xml.Serialization;
 
 /// <remarks/>
@@ -80,4 +79,16 @@ public enum LimitName_Type {
 
     /// <remarks/>
     largeSheetZSize,
+}
+
+namespace Ixvera.IFace.Systemconfig
+{
+    // position of a module relative to its reference module
+    public enum ModulePosition
+    {
+        LEFTOF,
+        RIGHTOF,
+        TOPOF,
+        MODULETYPE
+    }
 }
