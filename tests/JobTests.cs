@@ -66,6 +66,16 @@ public class JobTests
         Assert.True(config.GetModuleByName("mailbox").present);
         Assert.False(config.GetModuleByName("booklet").present);
 
+        // a module listed before the module it sits on is bound to it all the same
+        config = Parse(Write(TrayAttributes, """
+            <Module name="engine" moduletype="ENGINE" order="1"/>
+            <Module name="topper" moduletype="TOPPER" order="3" onTopOf="crease"/>
+            <Module name="crease" moduletype="CREASE" order="2" partOf="engine"/>
+            """));
+        Build(config);
+        Assert.Same(config.GetModuleByName("crease"), config.GetModuleByName("topper").referenceModule);
+        Assert.Contains(config.GetModuleByName("topper"), config.GetAvailableModules());
+
         string rightToLeft = Path.GetTempFileName();
         File.WriteAllText(rightToLeft, File.ReadAllText(Sample).Replace("leftToRight=\"true\"", "leftToRight=\"false\""));
         config = Parse(rightToLeft);
@@ -167,12 +177,11 @@ public class JobTests
     [Fact]
     public void BuildConstraintsBuildsOnlyThePartsAskedFor()
     {
-        string file = Write(TrayAttributes, Line);
-        Assert.Equal(new[] { "contradiction Sat \"punch only on side\": output_location=[top stack] punch=[two]" }, Build(Parse(file), false, true).Skip(3));
-        List<string> lines = Build(Parse(file), true, false);
-        Assert.Equal(10, lines.Count);
-        Assert.DoesNotContain(lines, l => l.Contains("Sat"));
-        Assert.Equal(3, Build(Parse(file), false, false).Count);
+        List<string> all = Build(Parse(Sample));
+        IEnumerable<string> attributes = all.Take(6), rules = all.Where(l => l.StartsWith("contradiction Sat"));
+        Assert.Equal(attributes.Concat(rules), Build(Parse(Sample), false, true));
+        Assert.Equal(all.Where(l => !rules.Contains(l)), Build(Parse(Sample), true, false));
+        Assert.Equal(attributes, Build(Parse(Sample), false, false));
     }
 
     [Fact]

@@ -319,8 +319,6 @@ namespace Ixvera.Ctlrsvc.syscapi
 
 		public void BuildConstraints(bool buildUnsupported = true, bool buildViolations = true) {
 			Dus.Trace3("BuildConstraints");
-			
-			var buildUnsup = buildUnsupported;
 
 			List<Module_Type> modules = new List<Module_Type>();
 			List<Module_Type> tempSwapModules = new List<Module_Type>();
@@ -328,13 +326,10 @@ namespace Ixvera.Ctlrsvc.syscapi
 			{
 				if (m.present == true) 
 				{
-					if (buildUnsup) 
+					if ((m.position == ModulePosition.MODULETYPE) || (m.position == ModulePosition.TOPOF)) 
 					{
-						if ((m.position == ModulePosition.MODULETYPE) || (m.position == ModulePosition.TOPOF)) 
-						{
-							tempSwapModules.Add(m);
-							continue;
-						}
+						tempSwapModules.Add(m);
+						continue;
 					}
 					modules.Add(m);
 				}
@@ -357,6 +352,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 						if (nonTempSwappedModuleIndex >= 0)
 						{
 							tempSwapModules[modulesToTemporarilyBeSwappedIndex].referenceModule = modules[nonTempSwappedModuleIndex];
+							tempSwapModules[modulesToTemporarilyBeSwappedIndex].present = true;
 							modules.Add(tempSwapModules[modulesToTemporarilyBeSwappedIndex]);
 							tempSwapModules.RemoveAt(modulesToTemporarilyBeSwappedIndex);
 							foundNewReferenceModules = true;
