@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Ixvera.Ctlrsvc.syscapi;
+using Attribute = Ixvera.Ctlrsvc.syscapi.Attribute;
 using Xunit;
 using static Support;
 
@@ -57,6 +59,18 @@ public class FaultTests
     {
         var lines = Build(Parse(Write(RuleAttributes, Rule + rule + End)), false, true);
         Assert.Equal(contradictions, string.Join("|", lines.Where(l => l.StartsWith("contradiction")).Select(l => l.Replace("contradiction Sat \"l\": ", ""))));
+    }
+
+    [Fact]
+    public async Task ARangeStartingInsideAnAttributeRangeSplitsToThatAttributeRange()
+    {
+        var weight = new Attribute("weight", AttributeType.Numeric) { mMin = 40, mMax = 350 };
+        weight.AddRange(100, 200);
+        Predicate predicate = weight.CreatePredicate();
+        predicate.AddRange(System.Tuple.Create(150, 250));
+        Task split = Task.Run(predicate.SplitToAttributeBounds);
+        Assert.Same(split, await Task.WhenAny(split, Task.Delay(10000)));
+        Assert.Equal("weight.[100:200]", predicate.ToString());
     }
 
     [Theory]

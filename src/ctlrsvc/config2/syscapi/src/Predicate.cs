@@ -239,7 +239,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                         ++i;
                         break;
                     }
-                    else if (attrRange.Item1 == range.Item1)
+                    else if (attrRange.Item1 <= range.Item1 && attrRange.Item2 >= range.Item1)
                     {
                         mRanges.RemoveAt(i);
                         if (!intPairVecContains(mRanges, attrRange))
