@@ -140,7 +140,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 
         public Predicate CopyPredicate()
         {
-            var copy = mAttribute.CreatePredicate() as Predicate;
+            var copy = mAttribute.CreatePredicate();
             switch (mAttribute.mAttrType)
             {
                 case AttributeType.Symbolic:

@@ -95,7 +95,7 @@ namespace Ixvera.Ctlrsvc.syscapi
             {
                 var temp = mPredicates[0];
                 mPredicates.RemoveAt(0);
-                mPredicates.Add(temp.CreateNegation() as Predicate);
+                mPredicates.Add(temp.CreateNegation());
             }
         }
 
@@ -115,7 +115,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                     {
                         var temp = mRules[i].mPredicates[0];
                         mRules.RemoveAt(i);
-                        mPredicates.Add(temp.CreateNegation() as Predicate);
+                        mPredicates.Add(temp.CreateNegation());
                     }
                     else
                     {
@@ -497,7 +497,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                         }
                     }
 
-                    var negation = pred.CreateNegation() as Predicate;
+                    var negation = pred.CreateNegation();
 
                     if (pred != child.mPredicates.First())
                     {
@@ -518,7 +518,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                 {
                     Dus.Trace1("WARNING: Rule will always result in a contradiction on attribute \"" + predicate.mAttribute.mName + "\": " + moduleName + ".(" + mName + ")");
                 }
-                var negation = predicate.CreateNegation() as Predicate;
+                var negation = predicate.CreateNegation();
                 string constraintText = "Conflict on rule: ";
                 constraintText += moduleName;
                 constraintText += ".(";
