@@ -109,12 +109,8 @@ namespace Ixvera.Ctlrsvc.syscapi
                             ranges.Add(ChconfigiRange);
                         }
                     }
-                    int min = 0;
-                    int max = 0;
-
-                    min = predicate.mAttribute.mMin;
-
-                    max = predicate.mAttribute.mMax;
+                    int min = predicate.mAttribute.mMin;
+                    int max = predicate.mAttribute.mMax;
 
                     Ixvera.IFace.Chconfigi.Range rangeMin = new Ixvera.IFace.Chconfigi.Range();
                     rangeMin.LowerBound = int.MinValue;
@@ -173,8 +169,6 @@ namespace Ixvera.Ctlrsvc.syscapi
             {
                 Dus.Trace2("WARNING: No present input and output trays are enabled, every value of every attribute will result in a contradiction.");
 
-                List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = new List<IFace.Chconfigi.Predicate>();
-
                 foreach (Attribute attribute in mAttributes)
                 {
                     Predicate notAllValues = attribute.CreatePredicate().CreateNegation();
@@ -182,7 +176,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                     string type = "Unavailable: " + label + ":" + notAllValues;
                     Dus.Trace2("Constraint generated:" + type);
                     mNrOfConstraints++;
-                    contradictionObject = CreatePredicatesList(new List<Predicate> { notAllValues });
+                    List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = CreatePredicatesList(new List<Predicate> { notAllValues });
                     mBuilder.AddContradiction(contradictionObject, ContradictionType.ConfigurationIsInvalid, label, type);
                     if (attribute.mAttrType == AttributeType.Symbolic)
                     {
@@ -248,9 +242,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 
         private static string ExpandLabel(string label, string name)
         {
-            string variableName = name;
-            variableName = variableName.ToUpper();
-            return label.Replace("*", variableName);
+            return label.Replace("*", name.ToUpper());
         }
 
         private static void BuildUnsupportedInputTrayConstraints(int nrOfInputTrays)

@@ -211,8 +211,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 			XmlSerializer serializer = new XmlSerializer(typeof(ModuleConfig_Type));
 			TextReader reader = new StreamReader(fileName);
 			
-			object obj = serializer.Deserialize(reader);
-			XmlData = (ModuleConfig_Type) obj;
+			XmlData = (ModuleConfig_Type) serializer.Deserialize(reader);
 		
 			var engines = XmlData.ModuleDefinitions.Module.Where(m => m.moduletype == "ENGINE");
 

@@ -447,10 +447,8 @@ namespace Ixvera.Ctlrsvc.syscapi
                         ranges.Add(range);
                     }
                 }
-                int inMinBound = 0;
-                int inMaxBound = 0;
-                inMinBound = predicate.mAttribute.mMin;
-                inMaxBound = predicate.mAttribute.mMax;
+                int inMinBound = predicate.mAttribute.mMin;
+                int inMaxBound = predicate.mAttribute.mMax;
 
                 var lbRange = new Range();
                 lbRange.LowerBound = Int32.MinValue;
