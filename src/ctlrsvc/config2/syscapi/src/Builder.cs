@@ -187,26 +187,26 @@ namespace Ixvera.Ctlrsvc.syscapi
             if (outputTrays.mValues.Count != 0)
             {
                 //Set the output trays not available on target level, stop all clients from configuring any of these values
-                Predicate availableoutputTrays = outputTrays.CreateNegation();
-                availableoutputTrays.mAttribute.SetUnavailable(mBuilder, availableoutputTrays.mValues);
+                Predicate unavailableOutputTrays = outputTrays.CreateNegation();
+                unavailableOutputTrays.mAttribute.SetUnavailable(mBuilder, unavailableOutputTrays.mValues);
 
                 string error = ExpandLabel(mUnavailable, outputTrays.mAttribute.mName);
-                string outputTraysType = "Not available: " + error + ":" + availableoutputTrays;
+                string outputTraysType = "Not available: " + error + ":" + unavailableOutputTrays;
                 Dus.Trace2("Constraint generated: " + outputTraysType);
-                List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = CreatePredicatesList(new List<Predicate> { availableoutputTrays });
+                List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = CreatePredicatesList(new List<Predicate> { unavailableOutputTrays });
                 mNrOfConstraints++;
                 mBuilder.AddContradiction(contradictionObject, ContradictionType.ConfigurationIsInvalid, error, outputTraysType);
             }
             if (inputTrays.mValues.Count != 0)
             {
                 //Set the input trays not available on target level, stop all clients from configuring any of these values
-                Predicate availableInputTrays = inputTrays.CreateNegation();
-                availableInputTrays.mAttribute.SetUnavailable(mBuilder, availableInputTrays.mValues);
+                Predicate unavailableInputTrays = inputTrays.CreateNegation();
+                unavailableInputTrays.mAttribute.SetUnavailable(mBuilder, unavailableInputTrays.mValues);
 
                 string error = ExpandLabel(mUnavailable, inputTrays.mAttribute.mName);
-                string inputTraysType = "Not available: " + error + ":" + availableInputTrays;
+                string inputTraysType = "Not available: " + error + ":" + unavailableInputTrays;
                 Dus.Trace2("Constraint generated: " + inputTraysType);
-                List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = CreatePredicatesList(new List<Predicate> { availableInputTrays });
+                List<Ixvera.IFace.Chconfigi.Predicate> contradictionObject = CreatePredicatesList(new List<Predicate> { unavailableInputTrays });
                 mNrOfConstraints++;
                 mBuilder.AddContradiction(contradictionObject, ContradictionType.ConfigurationIsInvalid, error, inputTraysType);
             }
@@ -254,13 +254,13 @@ namespace Ixvera.Ctlrsvc.syscapi
             //Set input trays on first value => output trays on any of its values
             Attribute outputtrays = GetOutputTraysAttribute();
             supported[outputtrays] = outputtrays.CreatePredicate();
-            for (int module = mModules.Count - 1; module >= 0; --module)
+            for (int i = mModules.Count - 1; i >= 0; --i)
             {
-                Module_Type mod = mModules.ElementAt(module);
-                mod.AddFinishingActionsToMap(ref supported, ref supported);
-                AddPresentOutputTrays(supported[outputtrays], mod);
+                Module_Type module = mModules.ElementAt(i);
+                module.AddFinishingActionsToMap(ref supported, ref supported);
+                AddPresentOutputTrays(supported[outputtrays], module);
 
-                BuildUnsupportedInputTrays(supported, unSupported, mod);
+                BuildUnsupportedInputTrays(supported, unSupported, module);
             }
             BuildUnsupportedFinishingActionConstraints(unSupported, nrOfInputTrays);
         }
@@ -285,11 +285,11 @@ namespace Ixvera.Ctlrsvc.syscapi
                             supported[attribute] = attribute.CreatePredicate();
                         }
 
-                        Predicate UnSupportedInputTrays = supported[attribute].CreateNegation();
+                        Predicate UnsupportedValues = supported[attribute].CreateNegation();
 
-                        if (UnSupportedInputTrays.mValues.Count() > 0)
+                        if (UnsupportedValues.mValues.Count() > 0)
                         {
-                            Tuple<Predicate, Predicate> unsupport = new Tuple<Predicate, Predicate>(UnSupportedInputTrays, SupportedInputTrays.CopyPredicate());
+                            Tuple<Predicate, Predicate> unsupport = new Tuple<Predicate, Predicate>(UnsupportedValues, SupportedInputTrays.CopyPredicate());
                             unSupported.Add(unsupport);
                         }
                     }
@@ -368,12 +368,12 @@ namespace Ixvera.Ctlrsvc.syscapi
                             supported[attribute] = attribute.CreatePredicate();
                         }
                         // Per finishing option, get the negation of all values it supports
-                        Predicate UnSupportedOutputTrays = supported[attribute].CreateNegation();
+                        Predicate UnsupportedValues = supported[attribute].CreateNegation();
                         //Any supported value remains 
-                        if (UnSupportedOutputTrays.mValues.Count() > 0)
+                        if (UnsupportedValues.mValues.Count() > 0)
                         {
                             // Store for output tray constraint writing later.
-                            Tuple<Predicate/*featureValue*/, Predicate/*outputTray*/> unsupport = new Tuple<Predicate, Predicate>(UnSupportedOutputTrays, SupportedOutputTrays.CopyPredicate());
+                            Tuple<Predicate/*featureValue*/, Predicate/*outputTray*/> unsupport = new Tuple<Predicate, Predicate>(UnsupportedValues, SupportedOutputTrays.CopyPredicate());
                             unSupported.Add(unsupport);
                         }
                     }
