@@ -320,14 +320,14 @@ namespace Ixvera.Ctlrsvc.syscapi
 			Dus.Trace3("BuildConstraints");
 
 			List<Module_Type> modules = new List<Module_Type>();
-			List<Module_Type> tempSwapModules = new List<Module_Type>();
+			List<Module_Type> stackedModules = new List<Module_Type>();
 			foreach (var m in GetAllModules()) 
 			{
 				if (m.present == true) 
 				{
 					if ((m.position == ModulePosition.MODULETYPE) || (m.position == ModulePosition.TOPOF)) 
 					{
-						tempSwapModules.Add(m);
+						stackedModules.Add(m);
 						continue;
 					}
 					modules.Add(m);
@@ -338,28 +338,28 @@ namespace Ixvera.Ctlrsvc.syscapi
 				while (foundNewReferenceModules) 
 				{
 					foundNewReferenceModules = false;
-					int modulesToTemporarilyBeSwappedIndex = 0;
-					while (modulesToTemporarilyBeSwappedIndex < tempSwapModules.Count())
+					int stackedModuleIndex = 0;
+					while (stackedModuleIndex < stackedModules.Count())
 					{
 					
-						var relativeModules = tempSwapModules[modulesToTemporarilyBeSwappedIndex].relativeModules;
-						int nonTempSwappedModuleIndex = -1;	//negative value means not found
-						for (int relativeModulesIndex = 0; nonTempSwappedModuleIndex == -1 && relativeModulesIndex < relativeModules.Count(); relativeModulesIndex++)
+						var relativeModules = stackedModules[stackedModuleIndex].relativeModules;
+						int referenceModuleIndex = -1;	//negative value means not found
+						for (int relativeModulesIndex = 0; referenceModuleIndex == -1 && relativeModulesIndex < relativeModules.Count(); relativeModulesIndex++)
 						{
-							nonTempSwappedModuleIndex = modules.FindIndex(m => m.name == relativeModules[relativeModulesIndex]);
+							referenceModuleIndex = modules.FindIndex(m => m.name == relativeModules[relativeModulesIndex]);
 						} // if reference-module has not been swapped yet, then bound new reference-module
-						if (nonTempSwappedModuleIndex >= 0)
+						if (referenceModuleIndex >= 0)
 						{
-							tempSwapModules[modulesToTemporarilyBeSwappedIndex].referenceModule = modules[nonTempSwappedModuleIndex];
-							tempSwapModules[modulesToTemporarilyBeSwappedIndex].present = true;
-							modules.Add(tempSwapModules[modulesToTemporarilyBeSwappedIndex]);
-							tempSwapModules.RemoveAt(modulesToTemporarilyBeSwappedIndex);
+							stackedModules[stackedModuleIndex].referenceModule = modules[referenceModuleIndex];
+							stackedModules[stackedModuleIndex].present = true;
+							modules.Add(stackedModules[stackedModuleIndex]);
+							stackedModules.RemoveAt(stackedModuleIndex);
 							foundNewReferenceModules = true;
 						} // otherwise mark the module as not present and go forward
 						else
 						{
-							tempSwapModules[modulesToTemporarilyBeSwappedIndex].present = false;
-							modulesToTemporarilyBeSwappedIndex++;
+							stackedModules[stackedModuleIndex].present = false;
+							stackedModuleIndex++;
 						}
 					}
 				}
