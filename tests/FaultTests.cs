@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Ixvera.Ctlrsvc.syscapi;
@@ -35,7 +36,10 @@ public class FaultTests
     [InlineData("", "<Module name=\"engine\" moduletype=\"ENGINE\" order=\"1\"><FinishingActions><FinishingAction type=\"color\" value=\"pink\"/></FinishingActions></Module>", "Invalid value for attribute : color : pink")]
     public void ParseFileStopsOnAFaultInTheFile(string attribute, string modules, string message)
     {
-        Assert.Equal(message, Fatal(() => Parse(Write(RuleAttributes + attribute, modules))));
+        string path = Write(RuleAttributes + attribute, modules);
+        Assert.Equal(message, Fatal(() => Parse(path)));
+        // the file is closed again: nothing else holds it
+        File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
     }
 
     [Theory]

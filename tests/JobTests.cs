@@ -48,6 +48,9 @@ public class JobTests
         Assert.Empty(feeder.OutputTrays);
         Assert.True(feeder.present);
         Assert.False(feeder.InputTrays[1].present);
+        // spaces around a symbolic attribute's values add no empty value
+        config = Parse(Write("<SymbolicAttribute name=\"punch\" value=\" none two \"/>", "<Module name=\"engine\" moduletype=\"ENGINE\" order=\"1\"/>"));
+        Assert.Equal(new[] { "none", "two" }, config.mAttributes[0].mValues);
     }
 
     [Fact]

@@ -209,7 +209,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 		public void ParseFile(String fileName)
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(ModuleConfig_Type));
-			TextReader reader = new StreamReader(fileName);
+			using TextReader reader = new StreamReader(fileName);
 			
 			XmlData = (ModuleConfig_Type) serializer.Deserialize(reader);
 		
@@ -258,7 +258,7 @@ namespace Ixvera.Ctlrsvc.syscapi
 				Attribute a = new Attribute((attr as SymbolicAttribute_Type).name, AttributeType.Symbolic);
 
 				// create list of values from parsing space´d separated strings
-				var split = System.Text.RegularExpressions.Regex.Split((attr as SymbolicAttribute_Type).value, @"\s+");
+				var split = System.Text.RegularExpressions.Regex.Split((attr as SymbolicAttribute_Type).value.Trim(), @"\s+");
 				
 				a.mValues = new List<string>();
 				foreach (var s in split)
