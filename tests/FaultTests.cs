@@ -59,10 +59,25 @@ public class FaultTests
         "")]
     [InlineData("<Operator type=\"implies\"><NumericPredicate type=\"weight\" min=\"100\" max=\"200\"/><SymbolicPredicate type=\"side\" value=\"one\"/></Operator><NumericPredicate type=\"weight\" min=\"150\" max=\"350\"/>",
         "side=[two] weight=[100..200 -2147483648..39 351..2147483647]|weight=[40..149 -2147483648..39 351..2147483647]")]
+    [InlineData("<NumericPredicate type=\"weight\" min=\"40\" max=\"350\"/>",
+        "weight=[-2147483648..39 351..2147483647]")]
     public void RulesCompileToConjunctiveNormalForm(string rule, string contradictions)
     {
         var lines = Build(Parse(Write(RuleAttributes, Rule + rule + End)), false, true);
         Assert.Equal(contradictions, string.Join("|", lines.Where(l => l.StartsWith("contradiction")).Select(l => l.Replace("contradiction Sat \"l\": ", ""))));
+    }
+
+    [Fact]
+    public void AClauseOfOneEmptyPredicateWarnsOfAnAlwaysContradiction()
+    {
+        const string Empty = "<Operator type=\"and\"><SymbolicPredicate type=\"color\" value=\"red\"/><SymbolicPredicate type=\"color\" value=\"blue\"/></Operator>";
+        const string Warning = "WARNING: Rule will always result in a contradiction on attribute \"color\": engine.(r)";
+        ConfigMain config = Parse(Write(RuleAttributes, Rule + "<Operator type=\"or\">" + Empty + "</Operator>" + End));
+        Assert.Contains(Warning, Capture(() => config.BuildConstraints(false, true)).Item2);
+        // beside another predicate in its clause, the empty one is no contradiction
+        config = Parse(Write(RuleAttributes, Rule + "<SymbolicPredicate type=\"side\" value=\"one\"/><Operator type=\"or\">" + Empty
+            + "<NumericPredicate type=\"weight\" min=\"100\" max=\"200\"/></Operator>" + End));
+        Assert.DoesNotContain(Warning, Capture(() => config.BuildConstraints(false, true)).Item2);
     }
 
     [Fact]

@@ -422,7 +422,7 @@ namespace Ixvera.Ctlrsvc.syscapi
             if (predicate.mAttribute.mAttrType == AttributeType.Numeric)
             {
                 var ranges = new List<Range>();
-                var lbound = predicate.mRanges.First().Item1;
+                var lbound = predicate.mRanges.FirstOrDefault()?.Item1 ?? 0;
                 var ubound = lbound - 1;
                 foreach (var pair in predicate.mRanges)
                 {
@@ -487,7 +487,7 @@ namespace Ixvera.Ctlrsvc.syscapi
                 var constraint = new List<IFace.Chconfigi.Predicate>();
                 foreach (var pred in child.mPredicates)
                 {
-                    if (mPredicates.Count() == 1)
+                    if (child.mPredicates.Count() == 1)
                     {
                         if (pred.mAttribute.mAttrType == AttributeType.Symbolic ? pred.mValues.Count() == 0 : pred.mRanges.Count() == 0)
                         {
